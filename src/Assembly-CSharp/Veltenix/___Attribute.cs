@@ -1,0 +1,14 @@
+using System;
+
+namespace Veltenix
+{
+	internal class 制作者Attribute : Attribute
+	{
+		private string[] _creators;
+
+		public 制作者Attribute(string[] a)
+		{
+			_creators = a;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Veltenix
+{
+	internal class 好有趣啊wwwAttribute : Attribute
+	{
+		private string _utterance;
+
+		public 好有趣啊wwwAttribute(string a)
+		{
+			_utterance = a;
+		}
+	}
+}

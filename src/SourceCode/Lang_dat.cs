@@ -1,0 +1,7 @@
+namespace Terraria
+{
+	internal partial class Lang
+	{
+		public static string the;
+	}
+}
