@@ -441,9 +441,9 @@ namespace Terraria
             if (Main.tile[i, j].active)
             {
                 int r = 1;
-                for (int x = -r; x < r; x++)
+                for (int x = 0; x < r; x++)
                 {
-                    for (int y = -r; y < r; y++)
+                    for (int y = 0; y < r; y++)
                     {
                         if (Main.tile[i + x, j + y].type == WarpPipes.pipeSolid || Main.tile[i + x, j + y].type == WarpPipes.pipeWall)
                         {

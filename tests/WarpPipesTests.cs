@@ -187,9 +187,12 @@ namespace Terraria.Tests
         [Fact]
         public void BreakingAVerticalSectionClosesTheJunctionItOpened()
         {
-            PlaceHorizontalPipe(10, 14, 10);
+            PlaceHorizontalPipe(10, 15, 10);
             Place(12, 7, 2);
             Place(12, 13, 2);
+
+            Mine(15, 9);
+            Assert.Equal(36, Main.tile[12, 8].frameY);
 
             Mine(12, 7);
             Mine(13, 13);
@@ -202,8 +205,11 @@ namespace Terraria.Tests
         [Fact]
         public void BreakingEitherSideOfASideJunctionClosesIt()
         {
-            PlaceVerticalPipe(21, 7, 12);
+            PlaceVerticalPipe(21, 7, 13);
             Place(24, 10, 1);
+
+            Mine(21, 13);
+            Assert.Equal(54, Main.tile[23, 12].frameX);
 
             Mine(24, 9);
             Assert.Equal(".....", Column(24, 8, 5));
