@@ -69,9 +69,9 @@ namespace Terraria
             tileShine[pipeTap] = 900;
         }
 
-        public static void OnTileFrameH(int num9, int i, int j)
+        public static void OnTileFrameH(int type, int i, int j)
         {
-            if ((num9 == pipeWall || num9 == pipeSolid || num9 == pipeTap))
+            if (type == pipeWall || type == pipeSolid || type == pipeTap)
             {
                 if (!WorldGen.destroyObject)
                 {
@@ -87,22 +87,22 @@ namespace Terraria
                     {
                         if (left == 90)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (left == 108)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (left == 126)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (left == 144)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                     }
@@ -111,27 +111,27 @@ namespace Terraria
                     {
                         if (frameY == 0)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (frameY == 18)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (frameY == 36)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (frameY == 54)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                         if (frameY == 72)
                         {
-                            OnTileFrameV(num9, width, j);
+                            OnTileFrameV(type, width, j);
                             return;
                         }
                     }
@@ -260,9 +260,9 @@ namespace Terraria
             }
         }
 
-        public static void OnTileFrameV(int num9, int i, int j)
+        public static void OnTileFrameV(int type, int i, int j)
         {
-            if ((num9 == pipeWall || num9 == pipeSolid || num9 == pipeTap))
+            if (type == pipeWall || type == pipeSolid || type == pipeTap)
             {
                 if (!WorldGen.destroyObject)
                 {
