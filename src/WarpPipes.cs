@@ -79,7 +79,7 @@ namespace Terraria
                     int left, frameY;
                     int top = j;
                     int width = i;
-                    bool waterYesno = false;
+                    bool broken = false;
                     left = Main.tile[i, j].frameX;
                     frameY = Main.tile[i, j].frameY;
 
@@ -202,30 +202,30 @@ namespace Terraria
 
                     if (!Main.tile[width, top].active && Main.tile[width, top].type != (byte)WarpPipes.pipeSolid)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[width, top + 1].active && Main.tile[width, top + 1].type != (byte)WarpPipes.pipeWall && Main.tile[width, top + 1].type != (byte)WarpPipes.pipeTap)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[width, top + 2].active && Main.tile[width, top + 2].type != (byte)WarpPipes.pipeWall && Main.tile[width, top + 2].type != (byte)WarpPipes.pipeTap)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[width, top + 3].active && Main.tile[width, top + 3].type != (byte)WarpPipes.pipeWall && Main.tile[width, top + 3].type != (byte)WarpPipes.pipeTap)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[width, top + 4].active && Main.tile[width, top + 4].type != (byte)WarpPipes.pipeSolid)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
-                    if (waterYesno)
+                    if (broken)
                     {
                         WorldGen.destroyObject = true;
                         WarpPipes.OnDeMerge(width, top, true);
@@ -269,7 +269,7 @@ namespace Terraria
                     int frameX, top;
                     int left = i;
                     int height = j;
-                    bool waterYesno = false;
+                    bool broken = false;
 
                     frameX = Main.tile[i, j].frameX;
                     top = Main.tile[i, j].frameY;
@@ -388,25 +388,25 @@ namespace Terraria
 
                     if (!Main.tile[left, height].active && Main.tile[left, height].type != (byte)pipeSolid)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[left + 1, height].active && Main.tile[left + 1, height].type != (byte)pipeWall && Main.tile[left + 1, height].type != (byte)pipeTap)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[left + 2, height].active && Main.tile[left + 2, height].type != (byte)pipeWall && Main.tile[left + 2, height].type != (byte)pipeTap)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
                     if (!Main.tile[left + 3, height].active && Main.tile[left + 3, height].type != (byte)pipeSolid)
                     {
-                        waterYesno = true;
+                        broken = true;
                     }
 
-                    if (waterYesno)
+                    if (broken)
                     {
                         WorldGen.destroyObject = true;
                         WarpPipes.OnDeMerge(left, height, false);
