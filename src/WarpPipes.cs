@@ -76,38 +76,38 @@ namespace Terraria
                 if (!WorldGen.destroyObject)
                 {
 
-                    int left, frameY;
+                    int frameX, frameY;
                     int top = j;
                     int width = i;
                     bool broken = false;
-                    left = Main.tile[i, j].frameX;
+                    frameX = Main.tile[i, j].frameX;
                     frameY = Main.tile[i, j].frameY;
 
                     if (frameY == 0 || frameY == 18)
                     {
-                        if (left == 90)
+                        if (frameX == 90)
                         {
                             OnTileFrameV(type, width, j);
                             return;
                         }
-                        if (left == 108)
+                        if (frameX == 108)
                         {
                             OnTileFrameV(type, width, j);
                             return;
                         }
-                        if (left == 126)
+                        if (frameX == 126)
                         {
                             OnTileFrameV(type, width, j);
                             return;
                         }
-                        if (left == 144)
+                        if (frameX == 144)
                         {
                             OnTileFrameV(type, width, j);
                             return;
                         }
                     }
 
-                    if (left == 36 || left == 54)
+                    if (frameX == 36 || frameX == 54)
                     {
                         if (frameY == 0)
                         {
@@ -136,7 +136,7 @@ namespace Terraria
                         }
                     }
 
-                    if (left == 0 || left == 18)
+                    if (frameX == 0 || frameX == 18)
                     {
                         if (frameY == 0)
                         {
@@ -162,19 +162,19 @@ namespace Terraria
 
                     if (frameY == 36)
                     {
-                        if (left == 90)
+                        if (frameX == 90)
                         {
                             top = j;
                         }
-                        if (left == 108)
+                        if (frameX == 108)
                         {
                             top = j;
                         }
-                        if (left == 126)
+                        if (frameX == 126)
                         {
                             top = j;
                         }
-                        if (left == 144)
+                        if (frameX == 144)
                         {
                             top = j;
                         }
@@ -182,19 +182,19 @@ namespace Terraria
 
                     if (frameY == 54)
                     {
-                        if (left == 90)
+                        if (frameX == 90)
                         {
                             top = j - 4;
                         }
-                        if (left == 108)
+                        if (frameX == 108)
                         {
                             top = j - 4;
                         }
-                        if (left == 126)
+                        if (frameX == 126)
                         {
                             top = j - 4;
                         }
-                        if (left == 144)
+                        if (frameX == 144)
                         {
                             top = j - 4;
                         }
@@ -266,39 +266,39 @@ namespace Terraria
             {
                 if (!WorldGen.destroyObject)
                 {
-                    int frameX, top;
+                    int frameX, frameY;
                     int left = i;
                     int height = j;
                     bool broken = false;
 
                     frameX = Main.tile[i, j].frameX;
-                    top = Main.tile[i, j].frameY;
+                    frameY = Main.tile[i, j].frameY;
 
                     if (frameX == 0 || frameX == 18)
                     {
-                        if (top == 0)
+                        if (frameY == 0)
                         {
                             return;
                         }
-                        if (top == 18)
+                        if (frameY == 18)
                         {
                             return;
                         }
-                        if (top == 36)
+                        if (frameY == 36)
                         {
                             return;
                         }
-                        if (top == 54)
+                        if (frameY == 54)
                         {
                             return;
                         }
-                        if (top == 72)
+                        if (frameY == 72)
                         {
                             return;
                         }
                     }
 
-                    if (top == 36 || top == 54)
+                    if (frameY == 36 || frameY == 54)
                     {
                         if (frameX == 90)
                         {
@@ -320,23 +320,23 @@ namespace Terraria
 
                     if (frameX == 36)
                     {
-                        if (top == 0)
+                        if (frameY == 0)
                         {
                             left = i;
                         }
-                        if (top == 18)
+                        if (frameY == 18)
                         {
                             left = i;
                         }
-                        if (top == 36)
+                        if (frameY == 36)
                         {
                             left = i;
                         }
-                        if (top == 54)
+                        if (frameY == 54)
                         {
                             left = i;
                         }
-                        if (top == 72)
+                        if (frameY == 72)
                         {
                             left = i;
                         }
@@ -344,29 +344,29 @@ namespace Terraria
 
                     if (frameX == 54)
                     {
-                        if (top == 0)
+                        if (frameY == 0)
                         {
                             left = i - 3;
                         }
-                        if (top == 18)
+                        if (frameY == 18)
                         {
                             left = i - 3;
                         }
-                        if (top == 36)
+                        if (frameY == 36)
                         {
                             left = i - 3;
                         }
-                        if (top == 54)
+                        if (frameY == 54)
                         {
                             left = i - 3;
                         }
-                        if (top == 72)
+                        if (frameY == 72)
                         {
                             left = i - 3;
                         }
                     }
 
-                    if (top == 0 || top == 18)
+                    if (frameY == 0 || frameY == 18)
                     {
                         if (frameX == 90)
                         {
@@ -456,35 +456,35 @@ namespace Terraria
 
         public static void pipedemerger(int i, int j, bool horizontal)
         {
-            int left, frameY;
+            int frameX, frameY;
             int top = j;
             int width = i;
 
-            left = Main.tile[i, j].frameX;
+            frameX = Main.tile[i, j].frameX;
             frameY = Main.tile[i, j].frameY;
             if (horizontal)
             {
                 if (frameY == 0 || frameY == 18)
                 {
-                    if (left == 90)
+                    if (frameX == 90)
                     {
                         return;
                     }
-                    if (left == 108)
+                    if (frameX == 108)
                     {
                         return;
                     }
-                    if (left == 126)
+                    if (frameX == 126)
                     {
                         return;
                     }
-                    if (left == 144)
+                    if (frameX == 144)
                     {
                         return;
                     }
                 }
 
-                if (left == 36 || left == 54)
+                if (frameX == 36 || frameX == 54)
                 {
                     if (frameY == 0)
                     {
@@ -504,7 +504,7 @@ namespace Terraria
                     }
                 }
 
-                if (left == 0 || left == 18)
+                if (frameX == 0 || frameX == 18)
                 {
                     if (frameY == 0)
                     {
@@ -530,19 +530,19 @@ namespace Terraria
 
                 if (frameY == 36)
                 {
-                    if (left == 90)
+                    if (frameX == 90)
                     {
                         top = j;
                     }
-                    if (left == 108)
+                    if (frameX == 108)
                     {
                         top = j;
                     }
-                    if (left == 126)
+                    if (frameX == 126)
                     {
                         top = j;
                     }
-                    if (left == 144)
+                    if (frameX == 144)
                     {
                         top = j;
                     }
@@ -550,19 +550,19 @@ namespace Terraria
 
                 if (frameY == 54)
                 {
-                    if (left == 90)
+                    if (frameX == 90)
                     {
                         top = j - 4;
                     }
-                    if (left == 108)
+                    if (frameX == 108)
                     {
                         top = j - 4;
                     }
-                    if (left == 126)
+                    if (frameX == 126)
                     {
                         top = j - 4;
                     }
-                    if (left == 144)
+                    if (frameX == 144)
                     {
                         top = j - 4;
                     }
@@ -578,7 +578,7 @@ namespace Terraria
                 width = i;
                 top = j;
 
-                if (left == 0 || left == 18)
+                if (frameX == 0 || frameX == 18)
                 {
                     if (frameY == 0)
                     {
@@ -604,25 +604,25 @@ namespace Terraria
 
                 if (frameY == 36 || frameY == 54)
                 {
-                    if (left == 90)
+                    if (frameX == 90)
                     {
                         return;
                     }
-                    if (left == 108)
+                    if (frameX == 108)
                     {
                         return;
                     }
-                    if (left == 126)
+                    if (frameX == 126)
                     {
                         return;
                     }
-                    if (left == 144)
+                    if (frameX == 144)
                     {
                         return;
                     }
                 }
 
-                if (left == 36)
+                if (frameX == 36)
                 {
                     if (frameY == 0)
                     {
@@ -646,7 +646,7 @@ namespace Terraria
                     }
                 }
 
-                if (left == 54)
+                if (frameX == 54)
                 {
                     if (frameY == 0)
                     {
@@ -672,19 +672,19 @@ namespace Terraria
 
                 if (frameY == 0 || frameY == 18)
                 {
-                    if (left == 90)
+                    if (frameX == 90)
                     {
                         width = i;
                     }
-                    if (left == 108)
+                    if (frameX == 108)
                     {
                         width = i - 1;
                     }
-                    if (left == 126)
+                    if (frameX == 126)
                     {
                         width = i - 2;
                     }
-                    if (left == 144)
+                    if (frameX == 144)
                     {
                         width = i - 3;
                     }
@@ -701,30 +701,30 @@ namespace Terraria
         {
             int width = i;
             int top = j;
-            int left = Main.tile[width, top].frameX;
+            int frameX = Main.tile[width, top].frameX;
             int frameY = Main.tile[width, top].frameY;
 
             if (frameY == 36 || frameY == 54)
             {
-                if (left == 90)
+                if (frameX == 90)
                 {
                     WarpPipes.demergeV(width, top);
                 }
-                if (left == 108)
+                if (frameX == 108)
                 {
                     WarpPipes.demergeV(width, top);
                 }
-                if (left == 126)
+                if (frameX == 126)
                 {
                     WarpPipes.demergeV(width, top);
                 }
-                if (left == 144)
+                if (frameX == 144)
                 {
                     WarpPipes.demergeV(width, top);
                 }
             }
 
-            if (left == 36 || left == 54)
+            if (frameX == 36 || frameX == 54)
             {
                 if (frameY == 0)
                 {
@@ -762,10 +762,10 @@ namespace Terraria
         {
             int width = i;
             int top = j;
-            int left = Main.tile[width, top].frameX;
+            int frameX = Main.tile[width, top].frameX;
             int frameY = Main.tile[width, top].frameY;
 
-            if (left == 36 || left == 54)
+            if (frameX == 36 || frameX == 54)
             {
                 if (frameY == 0)
                 {
@@ -791,19 +791,19 @@ namespace Terraria
 
             if (frameY == 36 || frameY == 54)
             {
-                if (left == 90)
+                if (frameX == 90)
                 {
                     width = i;
                 }
-                if (left == 108)
+                if (frameX == 108)
                 {
                     width = i - 1;
                 }
-                if (left == 126)
+                if (frameX == 126)
                 {
                     width = i - 2;
                 }
-                if (left == 144)
+                if (frameX == 144)
                 {
                     width = i - 3;
                 }
@@ -1226,9 +1226,9 @@ namespace Terraria
             bool found = false;
             int width = i;
             int top = j;
-            int left = Main.tile[width, top].frameX;
+            int frameX = Main.tile[width, top].frameX;
             int frameY = Main.tile[width, top].frameY;
-            if (left == 0 || left == 18)
+            if (frameX == 0 || frameX == 18)
             {
                 if (frameY == 0)
                 {
@@ -1267,23 +1267,23 @@ namespace Terraria
             bool found = false;
             int width = i;
             int top = j;
-            int left = Main.tile[width, top].frameX;
+            int frameX = Main.tile[width, top].frameX;
             int frameY = Main.tile[width, top].frameY;
             if (frameY == 0 || frameY == 18)
             {
-                if (left == 90)
+                if (frameX == 90)
                 {
                     width = i;
                 }
-                if (left == 108)
+                if (frameX == 108)
                 {
                     width = i - 1;
                 }
-                if (left == 126)
+                if (frameX == 126)
                 {
                     width = i - 2;
                 }
-                if (left == 144)
+                if (frameX == 144)
                 {
                     width = i - 3;
                 }
