@@ -1,5 +1,3 @@
-using Terraria;
-
 namespace Terraria
 {
     class WarpPipes : Main
@@ -1318,7 +1316,7 @@ namespace Terraria
                 WorldGen.SquareTileFrame(i, j, false);
                 if (Main.netMode == 1)
                 {
-                    NetMessage.SendData(17, -1, whoami, "", 1, (float)i, (float)j, (float)type, (float)style);
+                    NetMessage.SendData(17, -1, whoami, "", 1, i, j, type, style);
                 }
                 Main.PlaySound(0, i * 16, j * 16, 1);
             }
