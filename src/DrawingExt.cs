@@ -15,10 +15,10 @@ namespace Terraria
 		/// <returns>Sum of two PointF values</returns>
 		public static PointF Add(this PointF value1, PointF value2)
 		{
-			PointF @value = PointF.Empty;
-			@value.X = value1.X + value2.X;
-			@value.Y = value1.Y + value2.Y;
-			return @value;
+			PointF result = PointF.Empty;
+			result.X = value1.X + value2.X;
+			result.Y = value1.Y + value2.Y;
+			return result;
 		}
 
 		/// <summary>
