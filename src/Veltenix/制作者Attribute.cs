@@ -6,9 +6,9 @@ namespace Veltenix
 	{
 		private string[] _creators;
 
-		public 制作者Attribute(string[] a)
+		public 制作者Attribute(string[] creators)
 		{
-			_creators = a;
+			_creators = creators;
 		}
 	}
 }

@@ -6,9 +6,9 @@ namespace Veltenix
 	{
 		private string _utterance;
 
-		public 好有趣啊wwwAttribute(string a)
+		public 好有趣啊wwwAttribute(string utterance)
 		{
-			_utterance = a;
+			_utterance = utterance;
 		}
 	}
 }
